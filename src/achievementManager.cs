@@ -1,0 +1,96 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+using DG.Tweening;
+
+public class AchievementManager : MonoBehaviour
+{
+	public static AchievementManager get;
+
+	public itemsList menuAchievement;
+
+	public mainButton butChest;
+
+	[HideInInspector] public List<bool> listAchievements;
+	[HideInInspector] public int nbAchievements;
+
+
+
+
+	public AchievementManager()
+    {}
+
+
+
+    void Awake()
+    {
+		// Only the first instance becomes the shared one; later instances are left uninitialised.
+		if (AchievementManager.get == null)
+		{
+			AchievementManager.get = this;
+			AchievementManager.get.init();
+		}
+	}
+
+	void init()
+    {
+		listAchievements = new List<bool>();
+		for (int i=0; i<5; i++)
+		{
+			listAchievements.Add(false);
+		}
+	}
+
+	public bool checkIfUnlock(int idAchievement)
+    {
+		// An out-of-range id reports as unlocked, so callers that test before unlocking skip it.
+		if (idAchievement >= 5 || idAchievement < 0)
+		{
+			Debug.Log("Wrong achievement id :<");
+			return true;
+		}
+
+		return listAchievements[idAchievement];
+	}
+
+	public void checkGetObject(int idObject)
+    {
+		switch (idObject)
+		{
+			// Only ids 11 and 35 unlock anything; any other id returns without effect.
+			case 11:
+				if (!checkIfUnlock(1))
+				{
+					unlock(1);
+				}
+				break;
+			case 35:
+				if (!checkIfUnlock(2))
+				{
+					unlock(2);
+				}
+				break;
+			default:
+				return;
+		}
+	}
+
+	public void unlock(int idAchievement)
+    {
+		if (idAchievement >= 5 || idAchievement < 0)
+		{
+			Debug.Log("Wrong achievement id :<");
+			return;
+		}
+
+		listAchievements[idAchievement] = true;
+		menuAchievement.unlockAchievement(idAchievement);
+
+
+		// The menu opens first, the chest button follows after 0.2 s and the sound after 0.4 s.
+		GameObject.Find("object").GetComponent<mouseRotate>().StartCoroutine("forceOpenMenu", transform);
+		DOVirtual.DelayedCall(.2f, butChest.forceAchievement).SetAutoKill(true);
+		DOVirtual.DelayedCall(.4f, GetComponent<AudioSource>().Play).SetAutoKill(true);
+	}
+
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class testMatchRotation : MonoBehaviour {
+    public Transform targetSwitchTr;
+    void Start () {
+	}	
+	void Update () {
+        transform.rotation = targetSwitchTr.parent.rotation;
+        // Cancels the "GameObject" child's rotation so that child ends up matching targetSwitchTr.
+        transform.rotation *= Quaternion.Inverse(transform.Find("GameObject").rotation);
+        transform.rotation *= targetSwitchTr.rotation;
+    }
+}
