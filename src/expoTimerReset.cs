@@ -29,7 +29,7 @@ public class expoTimerReset : MonoBehaviour {
 			if (timer>=timerBeforeDisplay+timerBetweenDisplayAndRestart) {
 				// With defaults, from 97 s of idleness on this runs every frame until input resets
 				// the timer.
-				GameObject.Find("object").GetComponent<saveManager>().deleteSave();
+				GameObject.Find("object").GetComponent<saveManagerBACKUP>().deleteSave();
 			}
 			kid.SetActive(true);
 			if (Input.anyKey) {

@@ -100,7 +100,7 @@ public class itemsList : MonoBehaviour {
 		}
 		// Skips saving during the first 1.5 s, while loading restores unlocked items.
 		if (Time.timeSinceLevelLoad>1.5f) {
-			GameObject.Find("object").GetComponent<saveManager>().updateSave();
+			GameObject.Find("object").GetComponent<saveManagerBACKUP>().updateSave();
 		}
 	}
 

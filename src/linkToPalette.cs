@@ -46,7 +46,7 @@ public class linkToPalette : MonoBehaviour {
     if(Mathf.Abs(iniParentY - transform.parent.localPosition.y) < 0.2f && isUnlocked){
       Camera.main.GetComponent<colorCam>().texture = palette;
       Camera.main.GetComponent<colorCam>().reColor();
-      GameObject.Find("object").GetComponent<saveManager>().saveColor(transform);
+      GameObject.Find("object").GetComponent<saveManagerBACKUP>().saveColor(transform);
     }
   }
   void OnMouseUp(){
@@ -91,6 +91,6 @@ public class linkToPalette : MonoBehaviour {
     isUnlocked = true;
 
     // Saves only after isUnlocked is set, so the saved state includes this unlock.
-    GameObject.Find("object").GetComponent<saveManager>().updateSave();
+    GameObject.Find("object").GetComponent<saveManagerBACKUP>().updateSave();
   }
 }

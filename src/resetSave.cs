@@ -24,7 +24,7 @@ public class resetSave : MonoBehaviour {
         foreach (Transform child in GameObject.Find("_stockObjs").transform) {
             obj.GetComponent<mouseRotate>().lockedObjs.Add(child);
         }
-        GameObject.Find("object").GetComponent<saveManager>().deleteSave();
+        GameObject.Find("object").GetComponent<saveManagerBACKUP>().deleteSave();
     }
     void OnMouseUp() {
         gameObject.SetActive(false);

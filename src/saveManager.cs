@@ -4,7 +4,8 @@ using System.Collections;
 
 
 /// <summary>
-/// Every method body is empty, so calls from resetSave and others have no effect.
+/// Every method body is empty; resetSave and the other callers use saveManagerBACKUP, which holds the
+/// working save.
 /// </summary>
 public class saveManager : MonoBehaviour {
     private linkToPalette[] palettes;
