@@ -36,6 +36,30 @@ public static class GameScene
 		return go.AddComponent<T>();
 	}
 
+	/// <summary>
+	/// An object in the stock, with a face ("in") it arrives by and a face ("out") that leads on to the
+	/// next one.
+	/// </summary>
+	public static GameObject StockItem(string name, int id)
+	{
+		Transform stock = GameObject.Find("_stockObjs").transform;
+		GameObject go = Make(name, stock, "object", 12 * stock.childCount);
+		go.AddComponent<ObjectRotate>().id = id;
+		go.AddComponent<MeshFilter>();
+		go.AddComponent<MeshRenderer>();
+		go.AddComponent<AudioSource>();
+		Make("in", go.transform);
+		Face(go);
+		return go;
+	}
+
+	static switchAxis Face(GameObject go)
+	{
+		GameObject face = Make("out", go.transform, "switchAngle");
+		face.transform.localEulerAngles = new Vector3(0, 270, 0);
+		return face.AddComponent<switchAxis>();
+	}
+
 	static AnimationCurve Curve() => AnimationCurve.Linear(0, 0, 1, 1);
 
 	public static void Build()
@@ -103,45 +127,27 @@ public static class GameScene
 		cursor.AddComponent<MeshRenderer>();
 		cursor.AddComponent<cursorColor>().moveCurve = Curve();
 
-		// The objects to turn: the title is held first; the others wait in the stock, each with a face
-		// ("in") it arrives by and a face ("out") that leads on to the next one.
+		// The objects to turn: the title is held first; the others wait in the stock.
 		GameObject obj = Make("object");
 		obj.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
 		GameObject rotator = Make("empty for rotate");
 		GameObject title = Make("_TITLE", null, "object");
 		GameObject stock = Make("_stockObjs", null, null, 0, -100, 0);
-		var stockObjects = new List<GameObject>();
-		GameObject Item(string name, int id)
-		{
-			GameObject go = Make(name, stock.transform, "object", 12 * stockObjects.Count);
-			go.AddComponent<ObjectRotate>().id = id;
-			go.AddComponent<MeshFilter>();
-			go.AddComponent<MeshRenderer>().sharedMaterial = objMaterial;
-			go.AddComponent<AudioSource>();
-			Make("in", go.transform);
-			stockObjects.Add(go);
-			GameObject face = Make("out", go.transform, "switchAngle");
-			face.transform.localEulerAngles = new Vector3(0, 270, 0);
-			face.AddComponent<switchAxis>();
-			return go;
-		}
 		title.AddComponent<ObjectRotate>().id = C.OBJ_TITLE;
-		GameObject titleFace = Make("out", title.transform, "switchAngle");
-		titleFace.transform.localEulerAngles = new Vector3(0, 270, 0);
-		titleFace.AddComponent<switchAxis>();
+		Face(title);
 		Make("title text", title.transform).AddComponent<TextMesh>().gameObject.AddComponent<txtColor>();
 
-		GameObject candle = Item("candle", C.OBJ_CANDLE);
+		GameObject candle = StockItem("candle", C.OBJ_CANDLE);
 		Make("particleFume", candle.transform).AddComponent<ParticleSystem>();
 		Make("particleFlame", candle.transform).AddComponent<ParticleSystem>().enableEmission = false;
-		GameObject tv = Item("tv", C.OBJ_TV_MATIN);
+		GameObject tv = StockItem("tv", C.OBJ_TV_MATIN);
 		Make("TVscreen", tv.transform).AddComponent<MeshRenderer>();
-		GameObject alarm = Item("alarmClock", C.OBJ_REVEIL);
+		GameObject alarm = StockItem("alarmClock", C.OBJ_REVEIL);
 		Make("digits", alarm.transform).AddComponent<MeshRenderer>().gameObject.AddComponent<AudioSource>();
 		alarm.AddComponent<alarmClockBlink>();
-		GameObject dumpster = Item("dumpster", C.OBJ_CORBEILLE);
-		Item("cat", C.OBJ_CHAT);
-		Item("crown", C.OBJ_CROWN);
+		GameObject dumpster = StockItem("dumpster", C.OBJ_CORBEILLE);
+		StockItem("cat", C.OBJ_CHAT);
+		StockItem("crown", C.OBJ_CROWN);
 
 		foreach (var (go, palette) in new[] { (candle, "palette candle"), (tv, "palette tv"), (alarm, "palette alarmClock"), (dumpster, "palette dumpster") })
 		{
@@ -160,6 +166,8 @@ public static class GameScene
 		basket.isTrigger = true;
 		basket.size = new Vector3(6, 4, 4);
 
+		GameObject[] stockObjects = stock.transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
+		foreach (GameObject go in stockObjects) go.GetComponent<MeshRenderer>().sharedMaterial = objMaterial;
 		// Every face leads on to all the stock objects, the locked ones first, in stock order.
 		foreach (switchAxis face in new[] { title }.Concat(stockObjects).Select(o => o.transform.Find("out").GetComponent<switchAxis>()))
 		{

@@ -20,6 +20,22 @@ public abstract class GameTest : IDisposable
 
 	protected static GameObject Find(string name) => Player.Find(name);
 
+	/// <summary>Puts the item in the player's hands, as the home button and the door do.</summary>
+	protected static void Hold(GameObject item)
+	{
+		UnityEngine.Object.FindObjectOfType<mouseRotate>().forceSwitch(item.transform, true);
+		Host.Frame();
+	}
+
+	/// <summary>Drags the held object a quarter turn to its next face and waits for it to come round.</summary>
+	protected static void Turn()
+	{
+		Player.Drag(0.1f, 0, 10);
+		Host.Run(4);
+	}
+
+	protected static string Held() => Find("object").GetComponentInChildren<ObjectRotate>().name;
+
 	public void Dispose()
 	{
 		File.Delete(PlayerPrefs.path);
