@@ -168,11 +168,13 @@ public static class GameScene
 
 		GameObject[] stockObjects = stock.transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
 		foreach (GameObject go in stockObjects) go.GetComponent<MeshRenderer>().sharedMaterial = objMaterial;
-		// Every face leads on to all the stock objects, the locked ones first, in stock order.
-		foreach (switchAxis face in new[] { title }.Concat(stockObjects).Select(o => o.transform.Find("out").GetComponent<switchAxis>()))
+		// Every face leads on to all the other stock objects, the locked ones first, in stock order.
+		foreach (GameObject holder in new[] { title }.Concat(stockObjects))
 		{
-			face.prefabs = stockObjects.Select(o => o.transform.Find("in")).ToArray();
-			face.prefabNames = stockObjects.Select(o => o.name).ToArray();
+			GameObject[] others = stockObjects.Where(o => o != holder).ToArray();
+			var face = holder.transform.Find("out").GetComponent<switchAxis>();
+			face.prefabs = others.Select(o => o.transform.Find("in")).ToArray();
+			face.prefabNames = others.Select(o => o.name).ToArray();
 		}
 
 		foreach (GameObject go in new[] { title }.Concat(stockObjects))

@@ -599,8 +599,8 @@ public class clicReact : MonoBehaviour
 		// telescopes to about 10 * (sqrt(1.01) - sqrt(0.01)) ≈ 9 units over the second, fast at
 		// first and slowing down.
 		while (Time.time - temps < 1f) {
-			boxTop.Translate (Vector3.forward * 10 * (Mathf.Sqrt (Time.time - temps + 0.01f) - Mathf.Max (0f, Mathf.Sqrt (Time.time - Time.deltaTime - temps + 0.01f))));
-			boxBtm.Translate (-Vector3.forward * 10 * (Mathf.Sqrt (Time.time - temps + 0.01f) - Mathf.Max (0f, Mathf.Sqrt (Time.time - Time.deltaTime - temps + 0.01f))));
+			boxTop.Translate (Vector3.forward * 10 * (Mathf.Sqrt (Time.time - temps + 0.01f) - Mathf.Sqrt (Mathf.Max (0f, Time.time - Time.deltaTime - temps + 0.01f))));
+			boxBtm.Translate (-Vector3.forward * 10 * (Mathf.Sqrt (Time.time - temps + 0.01f) - Mathf.Sqrt (Mathf.Max (0f, Time.time - Time.deltaTime - temps + 0.01f))));
 			yield return null;
 		}
 

@@ -86,7 +86,7 @@ public class orthoZoom : MonoBehaviour {
             GetComponent<Camera>().orthographicSize -= Input.GetAxis("Mouse ScrollWheel");
             isForcing = false;
         }
-        else if (Input.GetAxis("Mouse ScrollWheel") < 0 && GetComponent<Camera>().orthographicSize < minZoom - Input.GetAxis("Mouse ScrollWheel"))
+        else if (Input.GetAxis("Mouse ScrollWheel") < 0 && GetComponent<Camera>().orthographicSize < minZoom + Input.GetAxis("Mouse ScrollWheel"))
         {
             GetComponent<Camera>().orthographicSize -= Input.GetAxis("Mouse ScrollWheel");
             isForcing = false;

@@ -5,9 +5,8 @@ public class testMatchRotation : MonoBehaviour {
     void Start () {
 	}	
 	void Update () {
-        transform.rotation = targetSwitchTr.parent.rotation;
-        // Cancels the "GameObject" child's rotation so that child ends up matching targetSwitchTr.
-        transform.rotation *= Quaternion.Inverse(transform.Find("GameObject").rotation);
-        transform.rotation *= targetSwitchTr.rotation;
+        transform.rotation = targetSwitchTr.rotation;
+        // Cancels the "GameObject" child's local rotation so that child ends up matching targetSwitchTr.
+        transform.rotation *= Quaternion.Inverse(transform.Find("GameObject").localRotation);
     }
 }

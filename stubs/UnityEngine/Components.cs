@@ -146,7 +146,14 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public bool isKinematic, useGravity = true;
+		bool kinematic;
+		public bool useGravity = true;
+		/// <summary>A body made kinematic stops: its velocities are cleared.</summary>
+		public bool isKinematic
+		{
+			get => kinematic;
+			set { kinematic = value; if (value) velocity = angularVelocity = Vector3.zero; }
+		}
 		public float mass = 1;
 		public Vector3 velocity, angularVelocity;
 		public void AddForce(Vector3 force) => velocity += force / mass * Time.fixedDeltaTime;
