@@ -53,11 +53,19 @@ public static class GameScene
 		return go;
 	}
 
-	static switchAxis Face(GameObject go)
+	/// <summary>The object's face leads on to these objects, the locked ones first, in this order.</summary>
+	public static void Lead(GameObject from, GameObject[] to)
+	{
+		var face = from.transform.Find("out").GetComponent<switchAxis>();
+		face.prefabs = to.Select(o => o.transform.Find("in")).ToArray();
+		face.prefabNames = to.Select(o => o.name).ToArray();
+	}
+
+	static void Face(GameObject go)
 	{
 		GameObject face = Make("out", go.transform, "switchAngle");
 		face.transform.localEulerAngles = new Vector3(0, 270, 0);
-		return face.AddComponent<switchAxis>();
+		face.AddComponent<switchAxis>();
 	}
 
 	static AnimationCurve Curve() => AnimationCurve.Linear(0, 0, 1, 1);
@@ -170,12 +178,7 @@ public static class GameScene
 		foreach (GameObject go in stockObjects) go.GetComponent<MeshRenderer>().sharedMaterial = objMaterial;
 		// Every face leads on to all the other stock objects, the locked ones first, in stock order.
 		foreach (GameObject holder in new[] { title }.Concat(stockObjects))
-		{
-			GameObject[] others = stockObjects.Where(o => o != holder).ToArray();
-			var face = holder.transform.Find("out").GetComponent<switchAxis>();
-			face.prefabs = others.Select(o => o.transform.Find("in")).ToArray();
-			face.prefabNames = others.Select(o => o.name).ToArray();
-		}
+			Lead(holder, stockObjects.Where(o => o != holder).ToArray());
 
 		foreach (GameObject go in new[] { title }.Concat(stockObjects))
 		{

@@ -66,7 +66,7 @@ public class PhysicsReactionTests : GameTest
 		var handle = toaster.GetComponentInChildren<grillPainHandle>();
 		Assert.True(handle.transform.localPosition == handle.targetPos);
 		ClickAndWait(0.5f);
-		Assert.True(Vector3.Distance(handle.transform.localPosition, handle.iniPos) < 0.05f);
+		Assert.True((handle.transform.localPosition - handle.iniPos).magnitude < 0.05f);
 		Assert.All(breads, b =>
 		{
 			Assert.Null(b.transform.parent);

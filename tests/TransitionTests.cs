@@ -152,7 +152,7 @@ public class TransitionTests : GameTest
 		Vector3 corner = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		cursor.clickGhost();
 		Host.Run(0.3f);
-		Assert.True(Vector3.Distance(corner, cursor.transform.position) < 0.01f);
+		Assert.True((corner - cursor.transform.position).magnitude < 0.01f);
 		Host.Run(0.4f);
 		Assert.True(ghost.color == new Color(tint.r, tint.g, tint.b, 0.5f));
 		Host.Run(1.72f); // half way through the pulse

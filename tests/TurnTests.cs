@@ -8,12 +8,7 @@ public class TurnTests : GameTest
 	static AudioSource Sound(string name) => Find(name).GetComponent<AudioSource>();
 
 	/// <summary>The named object's face leads to these objects, in this order.</summary>
-	static void Lead(string from, params string[] to)
-	{
-		var face = Find(from).transform.Find("out").GetComponent<switchAxis>();
-		face.prefabs = to.Select(n => Find(n).transform.Find("in")).ToArray();
-		face.prefabNames = to;
-	}
+	static void Lead(string from, params string[] to) => GameScene.Lead(Find(from), to.Select(Find).ToArray());
 
 	/// <summary>Drags a quarter turn and waits until the named object is held.</summary>
 	static void TurnTo(string name)
@@ -215,7 +210,7 @@ public class TurnTests : GameTest
 			list.meshesNames = new[] { "tv" };
 			alt = GameScene.Make("alt");
 			alt.AddComponent<MeshFilter>();
-			alt.AddComponent<Rigidbody>().useGravity = false;
+			alt.AddComponent<Rigidbody>();
 			alt.AddComponent<mouseRotate_alt>();
 		});
 		mouseRotate.canTurn = false;

@@ -9,10 +9,10 @@ namespace DG.Tweening
 
 	public class Tween
 	{
-		internal float delay, duration, started = -1;
-		internal bool autoKill = true, complete;
+		internal float delay, duration;
+		internal bool autoKill = true, started, complete;
 		internal TweenCallback onComplete;
-		internal System.Action<float> onStart;
+		internal System.Action onStart;
 		/// <summary>Applies the tween at a share of its duration, from 0 to 1.</summary>
 		internal System.Action<float> apply;
 		internal float createdAt = Time.time;
@@ -26,7 +26,7 @@ namespace DG.Tweening
 		{
 			float t = Time.time - createdAt - delay;
 			if (t < 0) return false;
-			if (started < 0) { started = t; onStart?.Invoke(0); }
+			if (!started) { started = true; onStart?.Invoke(); }
 			float share = duration <= 0 ? 1 : Mathf.Clamp01(t / duration);
 			apply?.Invoke(share);
 			if (share < 1) return false;
@@ -88,7 +88,7 @@ namespace DG.Tweening
 		{
 			float from = 0;
 			var t = new Tweener { duration = duration };
-			t.onStart = _ => from = target.volume;
+			t.onStart = () => from = target.volume;
 			t.apply = s => { if (target) target.volume = from + (endValue - from) * (1 - (1 - s) * (1 - s)); };
 			return DOTween.Add(t);
 		}
@@ -98,7 +98,7 @@ namespace DG.Tweening
 		{
 			Vector3 from = Vector3.zero;
 			var t = new Tweener { duration = duration };
-			t.onStart = _ => from = target.localScale;
+			t.onStart = () => from = target.localScale;
 			t.apply = s =>
 			{
 				float wave = Mathf.Sin(s * vibrato * Mathf.PI);

@@ -80,7 +80,6 @@ namespace UnityEngine
 				if (!ownMaterial) { sharedMaterials[0] = new Material(sharedMaterials[0]); ownMaterial = true; }
 				return sharedMaterials[0];
 			}
-			set { sharedMaterial = value; ownMaterial = true; }
 		}
 	}
 	public class MeshRenderer : Renderer { }
@@ -89,12 +88,10 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh mesh;
-		public Mesh sharedMesh { get => mesh; set => mesh = value; }
 	}
 
 	public class TextMesh : Component
 	{
-		public string text = "";
 		public Color color = Color.white;
 	}
 
@@ -134,11 +131,11 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true, isTrigger;
-		/// <summary>The box, in the object's own space.</summary>
-		public Vector3 center, size = Vector3.one;
+		/// <summary>The box around the object's centre, in its own space.</summary>
+		public Vector3 size = Vector3.one;
 		internal bool Contains(Vector3 world)
 		{
-			Vector3 p = transform.InverseTransformPoint(world) - center;
+			Vector3 p = transform.InverseTransformPoint(world);
 			return Mathf.Abs(p.x) <= size.x / 2 && Mathf.Abs(p.y) <= size.y / 2 && Mathf.Abs(p.z) <= size.z / 2;
 		}
 	}
@@ -147,7 +144,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		bool kinematic;
-		public bool useGravity = true;
 		/// <summary>A body made kinematic stops: its velocities are cleared.</summary>
 		public bool isKinematic
 		{
@@ -173,7 +169,7 @@ namespace UnityEngine
 			var triggers = Host.components.OfType<Collider>().Where(c => c.isTrigger && c.enabled && c.gameObject.inScene).ToList();
 			foreach (Rigidbody b in bodies)
 			{
-				if (b.useGravity) b.velocity += gravity * dt;
+				b.velocity += gravity * dt;
 				b.transform.position += b.velocity * dt;
 				if (b.angularVelocity.sqrMagnitude > 0)
 					b.transform.rotation = Quaternion.AngleAxis(b.angularVelocity.magnitude * dt * Mathf.Rad2Deg, b.angularVelocity) * b.transform.rotation;

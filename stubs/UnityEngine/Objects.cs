@@ -18,7 +18,6 @@ namespace UnityEngine
 		public virtual string name { get => objectName; set => objectName = value; }
 		/// <summary>Set when the engine has really destroyed the object (at the end of the frame).</summary>
 		internal bool destroyed;
-		internal bool dying;
 
 		static bool IsNull(Object o) => o is null || o.destroyed;
 		public static bool operator ==(Object a, Object b) =>
@@ -30,9 +29,8 @@ namespace UnityEngine
 		public override string ToString() => $"{name} ({GetType().FullName})";
 
 		/// <summary>Destroyed at the end of the current frame.</summary>
-		public static void Destroy(Object o) { if (!IsNull(o)) { o.dying = true; Host.dyingObjects.Add(o); } }
-		public static void DontDestroyOnLoad(Object o) =>
-			((o as Component)?.gameObject ?? (GameObject)o).transform.root.gameObject.keptOnLoad = true;
+		public static void Destroy(Object o) { if (!IsNull(o)) Host.dyingObjects.Add(o); }
+		public static void DontDestroyOnLoad(GameObject o) => o.transform.root.gameObject.keptOnLoad = true;
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
@@ -122,7 +120,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform => (Transform)components[0];
-		public GameObject gameObject => this;
 		public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		internal bool inScene => !destroyed && activeInHierarchy && !transform.root.gameObject.isPrefab;
 
@@ -177,8 +174,6 @@ namespace UnityEngine
 		}
 		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.objects.Where(g => g.inScene && g.tag == tag).ToArray();
-
-		public void SendMessage(string method) { foreach (Component c in components.ToList()) Host.Send(c, method); }
 	}
 
 	public class Component : Object
@@ -186,7 +181,7 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		internal bool awoken, started;
 		public Transform transform => gameObject.transform;
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+		public string tag => gameObject.tag;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public override string ToString() => $"{gameObject.name} ({GetType().FullName})";
 
