@@ -46,12 +46,21 @@ public static class Program
 			case "wheel": Player.Wheel(Number(word[1])); break;
 			case "wait": Host.Run(Number(word[1])); break;
 			case "platform": Application.platform = Enum.Parse<RuntimePlatform>(word[1], true); break;
-			case "orientation": Screen.orientation = Enum.Parse<ScreenOrientation>(word[1], true); break;
+			case "orientation": Turn(Enum.Parse<ScreenOrientation>(word[1], true)); break;
 			case "show": return Show(Player.Find(rest));
 			default: return $"unknown command '{word[0]}' ({help})";
 		}
 		return Status();
 	}
+
+	/// <summary>Turns the screen as a device does: going between landscape and portrait swaps its width and height.</summary>
+	static void Turn(ScreenOrientation to)
+	{
+		if (Portrait(to) != Portrait(Screen.orientation)) Screen.SetResolution(Screen.height, Screen.width, Screen.fullScreen);
+		Screen.orientation = to;
+	}
+
+	static bool Portrait(ScreenOrientation o) => o == ScreenOrientation.Portrait || o == ScreenOrientation.PortraitUpsideDown;
 
 	/// <summary>The held object, the state, the menu, the palette and background, the achievements.</summary>
 	static string Status()
@@ -71,6 +80,8 @@ public static class Program
 		foreach (Component c in go.GetComponents<Component>())
 			text += c switch
 			{
+				Camera cam => $", camera size {cam.orthographicSize:F2}",
+				MeshFilter m => $", mesh {m.mesh?.name}",
 				SpriteRenderer r => $", sprite {(r.enabled ? "on" : "off")} {r.color}",
 				Renderer r => $", renderer {(r.enabled ? "on" : "off")} texture {r.sharedMaterial?.mainTexture?.name} {r.sharedMaterial?.color}",
 				AudioSource a => $", audio {(a.isPlaying ? "playing" : "stopped")} volume {a.volume:F2}",
