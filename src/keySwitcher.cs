@@ -70,7 +70,7 @@ public class keySwitcher : MonoBehaviour {
         Time.deltaTime * 7f) * obj.rotation;
       yield return null;
     }
-    obj.rotation *= Quaternion.FromToRotation(transform.forward, Vector3.forward);
+    obj.rotation = Quaternion.FromToRotation(transform.forward, Vector3.forward) * obj.rotation;
     float temp = Time.time;
     while(Time.time - temp < 0.5f){
       yield return null;

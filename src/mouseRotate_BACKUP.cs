@@ -97,8 +97,8 @@ public class mouseRotate_BACKUP : MonoBehaviour {
     // roll against maxTiltAngle.
     orthoPlane = new Plane(transform.position, transform.position + transform.forward, transform.position + Vector3.forward);
     for(int i = 0 ; i < trAngles.Length ; i++){
-      if(Mathf.Abs(Vector3.Angle(transform.forward, Vector3.forward) - Vector3.Angle(trAngles[i].transform.forward, Vector3.forward)) <= maxSwitchAngle &&
-        orthoPlane.GetDistanceToPoint(transform.position + transform.right) < maxTiltAngle &&
+      if(Vector3.Angle(transform.forward, trAngles[i].transform.forward) <= maxSwitchAngle &&
+        Mathf.Abs(orthoPlane.GetDistanceToPoint(transform.position + transform.right)) < maxTiltAngle &&
         !hasAlreadySwitched){
         // This angle only switches when transform.right.z is at least 0.
         if(trAngles[i].name == "TRangle_casserole_plant" && !(transform.right.z >= 0))
@@ -115,6 +115,7 @@ public class mouseRotate_BACKUP : MonoBehaviour {
             hasAlreadySwitched = true;
             lastSwitchAngle = trAngles[i].transform;
             isMagnet = false;
+            break;
           }
         }
       }
@@ -123,7 +124,7 @@ public class mouseRotate_BACKUP : MonoBehaviour {
     // The switch rearms only after moving more than maxSwitchAngle away from the last angle, which
     // stops swapping every frame.
     if(hasAlreadySwitched && 
-      (Mathf.Abs(Vector3.Angle(transform.forward, Vector3.forward) - Vector3.Angle(lastSwitchAngle.forward, Vector3.forward)) > maxSwitchAngle)){
+      Vector3.Angle(transform.forward, lastSwitchAngle.forward) > maxSwitchAngle){
         hasAlreadySwitched = false;
       }
 	}

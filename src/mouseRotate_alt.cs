@@ -53,7 +53,7 @@ public class mouseRotate_alt : MonoBehaviour
                 
         // The cone widens by 0.1 degree per unit of mouse movement, so fast drags can still catch
         // the alignment.
-        if (Vector3.Angle(transform.forward, Vector3.forward) <= maxSwitchAngle+0.1*(Input.GetAxis("Mouse X")+Input.GetAxis("Mouse Y")) && !hasAlreadySwitched)
+        if (Vector3.Angle(transform.forward, Vector3.forward) <= maxSwitchAngle+0.1*(Mathf.Abs(Input.GetAxis("Mouse X"))+Mathf.Abs(Input.GetAxis("Mouse Y"))) && !hasAlreadySwitched)
         {
            
             

@@ -27,6 +27,7 @@ public class resetSave : MonoBehaviour {
         GameObject.Find("object").GetComponent<saveManagerBACKUP>().deleteSave();
     }
     void OnMouseUp() {
+        buffer = 0f;
         gameObject.SetActive(false);
     }
 }

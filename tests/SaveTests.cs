@@ -56,7 +56,14 @@ public class SaveTests : GameTest
 		Host.Run(0.3f);
 		Player.Click("logo");
 		Assert.False(confirm.activeSelf);
+		// Closed by a release that began on the panel, it still opens again on a click.
 		Player.Click("reset");
+		Host.Run(0.3f);
+		Player.Press("confirm");
+		Player.Release("logo");
+		Assert.False(confirm.activeSelf);
+		Player.Click("reset");
+		Assert.True(confirm.activeSelf);
 		Player.Click("confirm");
 		Assert.Equal(Find("_stockObjs").transform.Cast<Transform>(), rotate.lockedObjs);
 		Host.Run(0.1f);

@@ -214,6 +214,12 @@ public class TurnTests : GameTest
 			alt.AddComponent<mouseRotate_alt>();
 		});
 		mouseRotate.canTurn = false;
+		// Facing the angle while rolled strongly is too much tilt to switch.
+		Transform target = old.GetComponent<mouseRotate_BACKUP>().newTransform;
+		target.rotation = Quaternion.Euler(0, 30, 60);
+		Host.Run(0.2f);
+		target.rotation = Quaternion.identity;
+		Host.Run(0.2f);
 		Assert.Null(old.GetComponent<MeshFilter>().mesh);
 		Assert.StartsWith("model", alt.GetComponent<MeshFilter>().mesh.name);
 		Player.Drag(1, 0, 15, "old");
