@@ -522,9 +522,6 @@ public class clicReact : MonoBehaviour
 	{
 		FindObjectOfType<cursorColor> ().hide ();
 
-		GameObject switchGo = GetComponent<activateOrDesactivateGo> ().objectToActivate;
-		activateOrDesactivateGo activateScript = GetComponent<activateOrDesactivateGo> ();
-
 		bulbIsPlaying = true;
 		canSwitch = false;
 

@@ -28,12 +28,12 @@ public class homeButton : MonoBehaviour {
 		GameObject.Find("credits").GetComponent<credits>().show();
 		mainInterfaceScript.OnMouseUpAsButton();
 		// Default palette is taken from the palettes/default child of the interface root.
-		Camera.main.GetComponent<colorCam>().texture=(transform.parent.parent.Find("palettes").Find("default").GetComponent<linkToPalette>() as Component).GetComponent<linkToPalette>().palette;
-		(Camera.main.GetComponent<colorCam>()as Component).GetComponent<colorCam>().reColor();
+		Camera.main.GetComponent<colorCam>().texture=transform.parent.parent.Find("palettes").Find("default").GetComponent<linkToPalette>().palette;
+		Camera.main.GetComponent<colorCam>().reColor();
 		stateManager.changeState("day");
-		(AchievementManager.get.transform.Find("MusicAppart").GetComponent<AudioSource>()as Component).GetComponent<AudioSource>().Stop();
-		(AchievementManager.get.transform.Find("MusicKalei").GetComponent<AudioSource>()as Component).GetComponent<AudioSource>().Stop();
-		(AchievementManager.get.transform.Find("MusicBoulot").GetComponent<AudioSource>()as Component).GetComponent<AudioSource>().Stop();
-		(AchievementManager.get.transform.Find("MusicChill").GetComponent<AudioSource>()as Component).GetComponent<AudioSource>().Stop();
+		AchievementManager.get.transform.Find("MusicAppart").GetComponent<AudioSource>().Stop();
+		AchievementManager.get.transform.Find("MusicKalei").GetComponent<AudioSource>().Stop();
+		AchievementManager.get.transform.Find("MusicBoulot").GetComponent<AudioSource>().Stop();
+		AchievementManager.get.transform.Find("MusicChill").GetComponent<AudioSource>().Stop();
 	}
 }

@@ -119,8 +119,8 @@ public class itemsList : MonoBehaviour {
 	public void unlockAchievement (int idAchievement) {
 		// idAchievement is a child index; an index past the child count throws.
 		Transform _tr = transform.GetChild(idAchievement);
-		(_tr.GetComponentInChildren<MeshRenderer>()as MeshRenderer).enabled=true;
-		(_tr.GetComponentInChildren<SpriteRenderer>()as SpriteRenderer).enabled=false;
+		_tr.GetComponentInChildren<MeshRenderer>().enabled=true;
+		_tr.GetComponentInChildren<SpriteRenderer>().enabled=false;
 	}
 
 	public void forceOpen () {

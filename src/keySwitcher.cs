@@ -39,16 +39,16 @@ public class keySwitcher : MonoBehaviour {
 		if(monitor && Vector3.Angle(transform.forward, Vector3.forward) < 10f){
       StartCoroutine("transition");
       monitor = false;
-      DOVirtual.DelayedCall(0.68f, (new AudioSource[1]{gameObject.GetComponent<AudioSource>()})[0].Play);
+      DOVirtual.DelayedCall(0.68f, GetComponent<AudioSource>().Play);
       // The fade takes the volume to 0; resetMusicAppart then restores 0.35 and stops it, so a
       // later Play starts at normal volume.
-      ShortcutExtensions.DOFade((new AudioSource[1]{AchievementManager.get.transform.Find("MusicAppart").GetComponent<AudioSource>()})[0], 0, 1.5f).OnComplete(resetMusicAppart);
+      AchievementManager.get.transform.Find("MusicAppart").GetComponent<AudioSource>().DOFade(0, 1.5f).OnComplete(resetMusicAppart);
       // Which music follows depends on the id of the ObjectRotate under "object"; other ids start
       // no new track.
       if(GameObject.Find("object").GetComponentInChildren<ObjectRotate>().id == 12){
-        DOVirtual.DelayedCall(1.6f, (new AudioSource[1]{AchievementManager.get.transform.Find("MusicBoulot").GetComponent<AudioSource>()})[0].Play);
+        DOVirtual.DelayedCall(1.6f, AchievementManager.get.transform.Find("MusicBoulot").GetComponent<AudioSource>().Play);
       } else if(GameObject.Find("object").GetComponentInChildren<ObjectRotate>().id == 24){
-        DOVirtual.DelayedCall(0.7f, (new AudioSource[1]{AchievementManager.get.transform.Find("MusicChill").GetComponent<AudioSource>()})[0].Play);
+        DOVirtual.DelayedCall(0.7f, AchievementManager.get.transform.Find("MusicChill").GetComponent<AudioSource>().Play);
       }
     }
 	}

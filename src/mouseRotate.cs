@@ -202,13 +202,11 @@ public class mouseRotate : MonoBehaviour
                             if (transform.GetComponentInChildren<clicReact>() != null)
                                 transform.GetComponentInChildren<clicReact>().Reset();
 
-                            Quaternion currentQuaternion = Quaternion.identity;
                             foreach (Transform thisTransform in transform.GetComponentsInChildren<Transform>())
                             {
 
                                 if (thisTransform.tag == "object")
                                 {
-                                    currentQuaternion = thisTransform.rotation;
                                     // The old and new objects trade places: the old one goes to
                                     // the stock spot and the new one takes the centre with the old
                                     // world rotation.
