@@ -17,11 +17,6 @@ public class AchievementManager : MonoBehaviour
 
 
 
-	public AchievementManager()
-    {}
-
-
-
     void Awake()
     {
 		// Only the first instance becomes the shared one; later instances are left uninitialised.

@@ -10,10 +10,6 @@ public class activateOrDesactivateGo : MonoBehaviour
 
 
 
-	public activateOrDesactivateGo()
-    {}
-
-	
 	void Start ()
     {
 		// Starts in the off state; objectToDisactivate is optional and may be null.

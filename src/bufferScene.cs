@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class bufferScene : MonoBehaviour
 {
-	public bufferScene()
-    {}
-
 	void Start()
     {
 		// Loads the scene at build index 0 as soon as this starts.

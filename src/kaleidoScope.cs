@@ -20,11 +20,6 @@ public class Kaleidoscope : MonoBehaviour
 
 
 
-	public Kaleidoscope()
-    {}
-	
-
-
 	// Use this for initialization
     void Awake() 
     {
