@@ -30,7 +30,7 @@ public class AchievementManager : MonoBehaviour
 	void init()
     {
 		listAchievements = new List<bool>();
-		for (int i=0; i<5; i++)
+		for (int i=0; i<C.ACH_TOTAL; i++)
 		{
 			listAchievements.Add(false);
 		}
@@ -39,7 +39,7 @@ public class AchievementManager : MonoBehaviour
 	public bool checkIfUnlock(int idAchievement)
     {
 		// An out-of-range id reports as unlocked, so callers that test before unlocking skip it.
-		if (idAchievement >= 5 || idAchievement < 0)
+		if (idAchievement >= C.ACH_TOTAL || idAchievement < 0)
 		{
 			Debug.Log("Wrong achievement id :<");
 			return true;
@@ -53,16 +53,16 @@ public class AchievementManager : MonoBehaviour
 		switch (idObject)
 		{
 			// Only ids 11 and 35 unlock anything; any other id returns without effect.
-			case 11:
-				if (!checkIfUnlock(1))
+			case C.OBJ_CHAT:
+				if (!checkIfUnlock(C.ACH_CAT_CHILL))
 				{
-					unlock(1);
+					unlock(C.ACH_CAT_CHILL);
 				}
 				break;
-			case 35:
-				if (!checkIfUnlock(2))
+			case C.OBJ_CHEVAL:
+				if (!checkIfUnlock(C.ACH_CHEVAL_KALEIDOSCOPE))
 				{
-					unlock(2);
+					unlock(C.ACH_CHEVAL_KALEIDOSCOPE);
 				}
 				break;
 			default:
@@ -72,7 +72,7 @@ public class AchievementManager : MonoBehaviour
 
 	public void unlock(int idAchievement)
     {
-		if (idAchievement >= 5 || idAchievement < 0)
+		if (idAchievement >= C.ACH_TOTAL || idAchievement < 0)
 		{
 			Debug.Log("Wrong achievement id :<");
 			return;

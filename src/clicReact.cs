@@ -274,8 +274,8 @@ public class clicReact : MonoBehaviour
 
 			// Achievement 0 is granted by the luth only. The check keeps unlock from being called
 			// again.
-			if (obj == "luth" && !AchievementManager.get.checkIfUnlock (0)) {
-				AchievementManager.get.unlock (0);
+			if (obj == "luth" && !AchievementManager.get.checkIfUnlock (C.ACH_PLAY_LUTH)) {
+				AchievementManager.get.unlock (C.ACH_PLAY_LUTH);
 			}
 
 			if (obj == "luth") {
@@ -300,8 +300,8 @@ public class clicReact : MonoBehaviour
 					PS.activate ();
 				}
 
-				if (!AchievementManager.get.checkIfUnlock (4)) {
-					AchievementManager.get.unlock (4);
+				if (!AchievementManager.get.checkIfUnlock (C.ACH_PILLS)) {
+					AchievementManager.get.unlock (C.ACH_PILLS);
 				}
 			} else {
 				firefliesBroken = false;

@@ -45,9 +45,9 @@ public class keySwitcher : MonoBehaviour {
       AchievementManager.get.transform.Find("MusicAppart").GetComponent<AudioSource>().DOFade(0, 1.5f).OnComplete(resetMusicAppart);
       // Which music follows depends on the id of the ObjectRotate under "object"; other ids start
       // no new track.
-      if(GameObject.Find("object").GetComponentInChildren<ObjectRotate>().id == 12){
+      if(GameObject.Find("object").GetComponentInChildren<ObjectRotate>().id == C.OBJ_CLE){
         DOVirtual.DelayedCall(1.6f, AchievementManager.get.transform.Find("MusicBoulot").GetComponent<AudioSource>().Play);
-      } else if(GameObject.Find("object").GetComponentInChildren<ObjectRotate>().id == 24){
+      } else if(GameObject.Find("object").GetComponentInChildren<ObjectRotate>().id == C.OBJ_CLE_SOIR){
         DOVirtual.DelayedCall(0.7f, AchievementManager.get.transform.Find("MusicChill").GetComponent<AudioSource>().Play);
       }
     }

@@ -236,7 +236,7 @@ public class mouseRotate : MonoBehaviour
                                     thisTransform.parent = stockObjs;
                                     // Object id 16 owns spawned paper objects, which are destroyed
                                     // when it is put away so none linger in the scene.
-                                    if (thisTransform.GetComponent<ObjectRotate>() != null && thisTransform.GetComponent<ObjectRotate>().id == 16)
+                                    if (thisTransform.GetComponent<ObjectRotate>() != null && thisTransform.GetComponent<ObjectRotate>().id == C.OBJ_CORBEILLE)
                                     {
                                         List<GameObject> thisList = thisTransform.GetComponent<clicReact>().tabPaper;
                                         for (int j = 0; j < thisList.Count; j++)
@@ -286,18 +286,18 @@ public class mouseRotate : MonoBehaviour
                                 AchievementManager.get.transform.Find("MusicAppart").GetComponent<AudioSource>().UnPause();
                             }
 
-                            if (currentTransform.gameObject.GetComponent<ObjectRotate>().id == 34)
+                            if (currentTransform.gameObject.GetComponent<ObjectRotate>().id == C.OBJ_CROWN)
                             {
                                 Kaleidoscope.get.show();
                             }
 
-                            if (currentTransform.gameObject.GetComponent<ObjectRotate>().id == 5)
+                            if (currentTransform.gameObject.GetComponent<ObjectRotate>().id == C.OBJ_REVEIL)
                             {
                                 currentTransform.GetComponent<AudioSource>().Play();
                             }
 
 
-                            if (currentTransform.gameObject.GetComponent<ObjectRotate>().id == 19)
+                            if (currentTransform.gameObject.GetComponent<ObjectRotate>().id == C.OBJ_SABLIER)
                             {
                                 // Id 19 fades the main music out over 1.5 s; resetMusicAppart then
                                 // restores its volume and stops it.
@@ -305,18 +305,18 @@ public class mouseRotate : MonoBehaviour
                             }
 
 
-                            if (currentTransform.gameObject.GetComponent<ObjectRotate>().id == 24)
+                            if (currentTransform.gameObject.GetComponent<ObjectRotate>().id == C.OBJ_CLE_SOIR)
                             {
                                  AchievementManager.get.transform.Find("MusicChill").GetComponent<AudioSource>().Play();
                             }
 
-                            if (currentTransform.gameObject.GetComponent<ObjectRotate>().id == 34)
+                            if (currentTransform.gameObject.GetComponent<ObjectRotate>().id == C.OBJ_CROWN)
                             {
                                 AchievementManager.get.transform.Find("MusicKalei").GetComponent<AudioSource>().Play();
                                 AchievementManager.get.transform.Find("MusicChill").GetComponent<AudioSource>().Stop();
                             }
 
-                            if (currentTransform.gameObject.GetComponent<ObjectRotate>().id == 5)
+                            if (currentTransform.gameObject.GetComponent<ObjectRotate>().id == C.OBJ_REVEIL)
                             {
                                 AchievementManager.get.transform.Find("MusicKalei").GetComponent<AudioSource>().Stop();
                                 AchievementManager.get.transform.Find("MusicChill").GetComponent<AudioSource>().Stop();

@@ -38,9 +38,9 @@ public class PaperBall : MonoBehaviour
 		GetComponent<AudioSource>().pitch = Random.Range(0.8f, 1.1f);
 		GetComponent<AudioSource>().Play();
 		okTrigger = true;
-		if (!AchievementManager.get.checkIfUnlock(3))
+		if (!AchievementManager.get.checkIfUnlock(C.ACH_BASKET_PAPER))
 		{
-			AchievementManager.get.unlock(3);
+			AchievementManager.get.unlock(C.ACH_BASKET_PAPER);
 		}
 	}
 
